@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CreatureDamager : MonoBehaviour
+{
+	public int damage;
+}
