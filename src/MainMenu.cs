@@ -33,46 +33,15 @@ public class MainMenu : MonoBehaviour
             // Items 0, 1 and 6 start owned. Item 6 matches the starting EquipSkin of 6.
             for (int i = 0; i < 9; i++)
             {
-                string s = "Item" + i;
-                int j;
-                if (i == 0 || i == 1 || i == 6)
-                {
-                    j = 1;
-                }
-                else
-                {
-                    j = 0;
-                }
-                PlayerPrefs.SetInt(s, j);
+                PlayerPrefs.SetInt("Item" + i, i == 0 || i == 1 || i == 6 ? 1 : 0);
             }
             PlayerPrefs.SetInt("Comp1EquipSkin", 0);
 	        PlayerPrefs.SetInt("Comp2EquipSkin", 0);
             // Each companion starts owning only item 0, which is also its starting skin.
             for (int i = 0; i < 6; i++)
             {
-                string s = "Comp1Item" + i;
-                int j;
-                if (i == 0)
-                {
-                    j = 1;
-                }
-                else
-                {
-                    j = 0;
-                }
-                PlayerPrefs.SetInt(s, j);
-
-                s = "Comp2Item" + i;
-
-                if (i == 0)
-                {
-                    j = 1;
-                }
-                else
-                {
-                    j = 0;
-                }
-                PlayerPrefs.SetInt(s, j);
+                PlayerPrefs.SetInt("Comp1Item" + i, i == 0 ? 1 : 0);
+                PlayerPrefs.SetInt("Comp2Item" + i, i == 0 ? 1 : 0);
             }
             PlayerPrefs.SetInt("Gold", 0);
             PlayerPrefs.SetInt("QuestActive", 0);
