@@ -86,7 +86,7 @@ public class DeathManager : MonoBehaviour
 	/// h is used as the base amount for every reward. Each reward is rolled again, so experience
 	/// and health differ.
 	/// </summary>
-	public void CreatureDead(Transform t, bool killedPlayer, float h)
+	public void CreatureDead(Transform t, bool killedByPlayer, float h)
 	{
 		for (int i = 0; i < creatures.Length; i++)
 		{
@@ -97,7 +97,7 @@ public class DeathManager : MonoBehaviour
 
 		sliderEnabler.EnemyDead(t);
 
-		if (killedPlayer)
+		if (killedByPlayer)
 		{
 			quester.KilledEnemy(t.name);
 			// Example: h = 100 gives a base of 10, then a roll of about ±30%, so experience falls
