@@ -134,7 +134,7 @@ public class DeathManager : MonoBehaviour
 		{
 			value = 1;
 		}
-		return ((int)value);
+		return (int)value;
 	}
 
 	public EnergyBarFollowObject AddSlider()
@@ -156,7 +156,6 @@ public class DeathManager : MonoBehaviour
 			}
 		}
 
-		// Splats are not parented to the canvas, because they are positioned in world space.
 		GameObject go = Instantiate(pooledSlider) as GameObject;
 		go.transform.SetParent(canvas, false);
 		pool.Add(go);
@@ -187,6 +186,7 @@ public class DeathManager : MonoBehaviour
 			}
 		}
 
+		// Splats are not parented to the canvas, because they are positioned in world space.
 		GameObject go = Instantiate(splatPrefab) as GameObject;
 		splats.Add(go);
 		return go;
